@@ -133,8 +133,8 @@ public class MainGame : MonoBehaviour
 	private Camera activeCam; 
 	private int activeCamNum = 0; 
 	/// <summary>
-	/// Only ever read in this class: HideAllCams, ShowCam, SpeedBoost and Update index it, so it
-	/// must be populated before Start calls ShowCam.
+	/// Filled in Main, before Start calls ShowCam: HideAllCams, ShowCam, SpeedBoost and Update
+	/// index it.
 	/// </summary>
 	private UnityScript.Lang.Array camArr;
 	private object camMainLookAtTarget; 
@@ -157,8 +157,7 @@ public class MainGame : MonoBehaviour
 	private GameObject activeRespawnPoint; 
 	private GameObject activeNextLocationPoint; 
 	/// <summary>
-	/// Never filled in the code shown here, so SetRespawnPoint and SetNextLocationPoint depend on
-	/// respawnArr already holding an entry at each index they read.
+	/// Filled in Main with an entry at each index SetRespawnPoint and SetNextLocationPoint read.
 	/// </summary>
 	private UnityScript.Lang.Array respawnArr = new UnityScript.Lang.Array();  
 	private bool countingPoints = false; 
@@ -1507,8 +1506,18 @@ public class MainGame : MonoBehaviour
 		}
 	}
 	
+	/// <summary>
+	/// Run at load, before Start: the cameras, the respawn points in index order, the look-at
+	/// target and the main camera's follow script, found by name in the scene.
+	/// </summary>
 	public void Main()
 	{
-		
+		camArr = new UnityScript.Lang.Array();
+		foreach (string camName in new string[] { "CameraMain", "CameraChase", "CameraOrbit", "CameraFirstPerson" })
+			camArr.push(GameObject.Find(camName).camera);
+		foreach (string pointName in new string[] { "RespawnGrid", "RespawnBridge", "RespawnOutlands", "RespawnSafehouse", "RespawnArena", "RespawnCanyonBack", "RespawnBridge", "RespawnEndOfLineClub" })
+			respawnArr.push(GameObject.Find(pointName));
+		camMainLookAtTarget = GameObject.Find("CamMainLookAtTarget");
+		camMainFollowScript = GameObject.Find("CameraMain").GetComponent("SmoothFollow");
 	}
 } 
