@@ -43,6 +43,7 @@ public abstract class Game
 	protected static void Key(string key, bool pressed) { Input.SetKey(key, pressed); Engine.Frame(); }
 	protected static void Press(string key) { Key(key, true); Key(key, false); }
 	protected static bool Enabled(string camera) { return Get<Camera>(camera).enabled; }
+	protected static bool OrbShown(string orb) { return Find(orb).transform.Cast<Transform>().Single().gameObject.active; }
 
 	protected static void LoadConfig()
 	{

@@ -166,8 +166,8 @@ public class JobTests : Game
 	[Fact]
 	public void OrbPaysEnergyOnceAndGoes()
 	{
-		Assert.True(Find("orbHolder").active);
-		Assert.False(Find("Orb600").transform.Cast<Transform>().Single().gameObject.active);
+		Assert.True(OrbShown("Orb50"));
+		Assert.False(OrbShown("Orb600"));
 		Trigger("Orb50", "BikeCollider");
 		Trigger("Orb50", "BikeCollider");
 		Assert.Equal(1, Get<AudioSource>("Orb50").plays);
@@ -260,6 +260,10 @@ public class JobTests : Game
 		float z = Position("Bike").z;
 		Wait(1);
 		Near(40, Position("Bike").z - z, 1);
+		Input.SetAxis("Horizontal", 1);
+		Wait(0.5f);
+		Input.SetAxis("Horizontal", 0);
+		Near(50, Find("Bike").transform.eulerAngles.y, 3);
 		Key(".", true);
 		Wait(1.5f);
 		Assert.Equal("300", Text("speedometerGUI"));
