@@ -82,6 +82,8 @@ public static class Program
 	{
 		Material material = value as Material;
 		if (material != null) return material.name + " (texture " + Text(material.mainTexture) + ")";
+		Texture texture = value as Texture;
+		if (texture) return texture.name + " " + texture.width + "x" + texture.height;
 		if (value is ICollection) return "[" + string.Join(", ", ((ICollection)value).Cast<object>().Select(Text)) + "]";
 		if (value == null || (value is UnityEngine.Object && !(UnityEngine.Object)value)) return "null";
 		return string.Format(CultureInfo.InvariantCulture, "{0}", value).Replace("\n", "\\n");
