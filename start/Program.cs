@@ -50,11 +50,11 @@ public static class Program
 		case "hold 2": Key(w[1], true); break;
 		case "release 2": Key(w[1], false); break;
 		case "axis 3": Input.SetAxis(w[1], Number(w[2])); break;
-		case "click 2": Engine.Send(Named(w[1]), "OnMouseDown"); break;
-		case "trigger 3": Engine.Send(Named(w[1]), "OnTriggerEnter", Named(w[2]).GetComponent(typeof(Collider))); break;
+		case "click 2": Named(w[1]).SendMessage("OnMouseDown", null); break;
+		case "trigger 3": Named(w[1]).SendMessage("OnTriggerEnter", Named(w[2]).GetComponent(typeof(Collider))); break;
 		case "collide 3":
 			Named(w[2]);
-			Engine.Send(Named(w[1]), "OnCollisionEnter", new Collision { contacts = new ContactPoint[1] });
+			Named(w[1]).SendMessage("OnCollisionEnter", new Collision { contacts = new ContactPoint[1] });
 			break;
 		case "move 5": Named(w[1]).transform.position = new Vector3(Number(w[2]), Number(w[3]), Number(w[4])); break;
 		case "wait 2": Engine.Run(Number(w[1])); break;

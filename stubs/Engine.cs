@@ -126,17 +126,6 @@ namespace StandIn
 			if (info != null) Call(script, info, new object[0]);
 		}
 
-		/// <summary>Calls a magic method (OnMouseDown, OnTriggerEnter, OnCollisionEnter) on each
-		/// script of the object, as the engine does on a click, a trigger or a hit.</summary>
-		public static void Send(GameObject target, string method, params object[] args)
-		{
-			foreach (MonoBehaviour script in target.components.OfType<MonoBehaviour>().ToList())
-			{
-				MethodInfo info = script.GetType().GetMethod(method);
-				if (info != null) Call(script, info, args);
-			}
-		}
-
 		/// <summary>A method that returns IEnumerator runs as a coroutine; an error is printed and the
 		/// game goes on, as in the engine.</summary>
 		internal static void Call(MonoBehaviour script, MethodInfo method, object[] args)

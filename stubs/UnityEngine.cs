@@ -79,7 +79,9 @@ namespace UnityEngine
 		public static GameObject Find(string name) { return Engine.Scene.FirstOrDefault(o => o.active && o.name == name); }
 		public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.Scene.Where(o => o.active && o.tag == tag).ToArray(); }
 
-		/// <summary>Calls the method on every script of the object that has it, as the page does. A
+		/// <summary>Calls the method on every script of the object that has it, as the page does and
+		/// as the engine delivers a click, a trigger or a hit (OnMouseDown, OnTriggerEnter,
+		/// OnCollisionEnter). A
 		/// value of another type than the method takes is converted; an IEnumerator method runs as a
 		/// coroutine.</summary>
 		public void SendMessage(string methodName, object value)

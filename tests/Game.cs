@@ -37,9 +37,9 @@ public abstract class Game
 	protected static Vector3 Position(string name) { return Find(name).transform.position; }
 	protected static void Send(string method, object value = null) { GameObject.Find("MainGO").SendMessage(method, value); }
 	protected static void Wait(float seconds) { Engine.Run(seconds); }
-	protected static void Click(string name) { Engine.Send(Find(name), "OnMouseDown"); }
-	protected static void Trigger(string name, string other) { Engine.Send(Find(name), "OnTriggerEnter", Get<Collider>(other)); }
-	protected static void Collide(string name) { Engine.Send(Find(name), "OnCollisionEnter", new Collision { contacts = new ContactPoint[1] }); }
+	protected static void Click(string name) { Find(name).SendMessage("OnMouseDown", null); }
+	protected static void Trigger(string name, string other) { Find(name).SendMessage("OnTriggerEnter", Get<Collider>(other)); }
+	protected static void Collide(string name) { Find(name).SendMessage("OnCollisionEnter", new Collision { contacts = new ContactPoint[1] }); }
 	protected static void Key(string key, bool pressed) { Input.SetKey(key, pressed); Engine.Frame(); }
 	protected static void Press(string key) { Key(key, true); Key(key, false); }
 	protected static bool Enabled(string camera) { return Get<Camera>(camera).enabled; }
