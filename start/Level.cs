@@ -58,7 +58,7 @@ public static class Level
 		GameObject camMain = Add("CameraMain", null, typeof(Camera), typeof(RadialBlur), typeof(SmoothFollow));
 		camMain.Get<SmoothFollow>().target = bike.transform;
 		Add("mainCamArrow", camMain, typeof(SmoothLookAt)).At(0, 0, 2);
-		Add("CameraChase", null, typeof(Camera), typeof(RadialBlur)).At(0, 30, -40);
+		Add("CameraChase", camMain, typeof(Camera), typeof(RadialBlur));
 
 		Add("RespawnGrid", null); Add("RespawnBridge", null).At(0, 0, 800); Add("RespawnOutlands", null).At(-1500, 0, 0);
 		Add("RespawnSafehouse", null).At(1200, 0, 600); Add("RespawnArena", null).At(600, 0, -900);

@@ -291,10 +291,14 @@ public class JobTests : Game
 	[Fact]
 	public void KeyOneStepsThroughTheCamerasAndWraps()
 	{
+		Input.SetAxis("Vertical", 1);
 		Press("1");
 		Assert.True(Enabled("CameraChase") && !Enabled("CameraMain"));
-		Assert.Equal(11, Get<SmoothFollow>("CameraMain").newDistance);
-		Assert.Equal(3, Get<SmoothFollow>("CameraMain").height);
+		Wait(2);
+		Input.SetAxis("Vertical", 0);
+		Assert.True(Position("Bike").z > 50);
+		Near(11, Position("Bike").z - Position("CameraChase").z, 0.3f);
+		Near(3, Position("CameraChase").y - Position("Bike").y, 0.1f);
 		Press("1");
 		Assert.True(Enabled("CameraOrbit") && !Enabled("CameraChase"));
 		Wait(1);
