@@ -92,9 +92,10 @@ public static class Level
 		Add("Boundary", null, typeof(Collider)).At(0, 0, 2000);
 		Add("Wall", null, typeof(Collider)).At(0, 0, 10);
 		GameObject sparks = Add("Sparks", null, typeof(AudioSource), typeof(SparksController));
-		Add("Waypoint", null, typeof(WaypointController)).At(400, 0, 280).Get<WaypointController>().locationName = "endOfLineClub";
-		GameObject.Find("Waypoint").Get<WaypointController>().waypointName = "END OF LINE CLUB";
-		Add("waypointText", GameObject.Find("Waypoint"), typeof(TextMesh));
+		GameObject waypoint = Add("Waypoint", null, typeof(WaypointController)).At(400, 0, 280);
+		waypoint.Get<WaypointController>().locationName = "endOfLineClub";
+		waypoint.Get<WaypointController>().waypointName = "END OF LINE CLUB";
+		Add("waypointText", waypoint, typeof(TextMesh));
 
 		Radar radar = Add("Radar", null, typeof(Radar)).Get<Radar>();
 		radar.centerObject = bike.transform;

@@ -81,9 +81,8 @@ namespace UnityEngine
 
 		/// <summary>Calls the method on every script of the object that has it, as the page does and
 		/// as the engine delivers a click, a trigger or a hit (OnMouseDown, OnTriggerEnter,
-		/// OnCollisionEnter). A
-		/// value of another type than the method takes is converted; an IEnumerator method runs as a
-		/// coroutine.</summary>
+		/// OnCollisionEnter). A value of another type than the method takes is converted; an
+		/// IEnumerator method runs as a coroutine.</summary>
 		public void SendMessage(string methodName, object value)
 		{
 			bool received = false;

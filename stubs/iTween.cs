@@ -20,15 +20,13 @@ public class iTween : MonoBehaviour
 		iTween tween = (iTween)target.AddComponent(typeof(iTween));
 		tween.args = args;
 		tween.fade = fade;
-		tween.Begin();
+		tween.StartCoroutine(tween.Play());
 	}
 
 	float Arg(string key, float otherwise) { return args.ContainsKey(key) ? Convert.ToSingle(args[key]) : otherwise; }
 
 	/// <summary>The alpha of the object's GUITexture, GUIText or text.</summary>
 	GUIElement Faded { get { return (GUIElement)GetComponent(typeof(GUIElement)); } }
-
-	void Begin() { StartCoroutine(Play()); }
 
 	IEnumerator Play()
 	{
