@@ -14,7 +14,7 @@ public class CameraBillboard : MonoBehaviour {
 	public void Update () {
         // Turns this object to face the same way as the camera, keeping the camera's up, so it
         // always faces the view.
-        transform.LookAt(transform.position + m_Camera.transform.rotation * Vector3.back,
+        transform.LookAt(transform.position + m_Camera.transform.rotation * Vector3.forward,
         m_Camera.transform.rotation * Vector3.up);
 	}
 }

@@ -318,6 +318,7 @@ public class MainGame : MonoBehaviour
 		mainCamArrow.gameObject.SetActiveRecursively(false); 
 		bike_sam.gameObject.SetActiveRecursively(false);
 		bike_clu.gameObject.SetActiveRecursively(false);
+		bike_flynn.gameObject.SetActiveRecursively(false);
 		lightJet.gameObject.SetActiveRecursively(false);
 		char_quorra.gameObject.SetActiveRecursively(false);
 		char_sam.gameObject.SetActiveRecursively(false); 
@@ -682,25 +683,23 @@ public class MainGame : MonoBehaviour
 			}
 			else
 			{
-				// Without the white suit, sam's disc takes the sam bike textures, not the
-				// disc_color_sam set.
 				switch (activeColor)
 				{
 				case "blueLight":
 					avatar_sam_mainMaterial.mainTexture = avatar_color_sam_blueLight; 
-					sam_disc.mainTexture = bike_sam_blueLight;
+					sam_disc.mainTexture = disc_color_sam_blueLight;
 					break; 
 				case "blueDark":
 					avatar_sam_mainMaterial.mainTexture = avatar_color_sam_blueDark; 
-					sam_disc.mainTexture = bike_sam_blueDark;
+					sam_disc.mainTexture = disc_color_sam_blueDark;
 					break;
 				case "orangeLight":
 					avatar_sam_mainMaterial.mainTexture = avatar_color_sam_orangeLight; 
-					sam_disc.mainTexture = bike_sam_orangeLight;
+					sam_disc.mainTexture = disc_color_sam_orangeLight;
 					break; 
 				case "orangeDark":
 					avatar_sam_mainMaterial.mainTexture = avatar_color_sam_orangeDark; 
-					sam_disc.mainTexture = bike_sam_orangeDark;
+					sam_disc.mainTexture = disc_color_sam_orangeDark;
 					break;
 				} 
 			}
@@ -864,9 +863,9 @@ public class MainGame : MonoBehaviour
 		}
 		if(activeBike == bike_flynn)
 		{
-			// The flynn bike shows no rider. activeChar must not be null here, or this line
-			// throws.
-			activeChar.gameObject.SetActiveRecursively(false); 
+			// The flynn bike shows no rider.
+			if(activeChar)
+				activeChar.gameObject.SetActiveRecursively(false); 
 			switch (activeColor)
 			{
 			case "blueLight":
@@ -1330,7 +1329,9 @@ public class MainGame : MonoBehaviour
 
 			yield return new WaitForSeconds(3);
 			
-			Time.timeScale = 1;
+			// A pause or sleep since the boost began keeps its own time scale.
+			if(Time.timeScale == 1.2f)
+				Time.timeScale = 1;
 			isBoostingUp = false; 
 			isBoostingDown = true; 
 			((BikeController)bike.GetComponent(typeof(BikeController))).isBoosting = false;
@@ -1341,7 +1342,8 @@ public class MainGame : MonoBehaviour
 		else
 		{
 			hasBoosted = false;	
-			Time.timeScale = 1;
+			if(Time.timeScale == 1.2f)
+				Time.timeScale = 1;
 			isBoostingUp = false; 
 			isBoostingDown = true; 
 			((BikeController)bike.GetComponent(typeof(BikeController))).isBoosting = false;

@@ -46,8 +46,7 @@ public class Radar : MonoBehaviour {
     }
     public radarLocationValues radarLocation = radarLocationValues.bottomLeft;
     /// <summary>
-    /// Used only to place mapCenter from the chosen corner or edge; blips are not clipped to this
-    /// size.
+    /// Places mapCenter from the chosen corner or edge; blips are drawn only inside this size.
     /// </summary>
     public float mapWidth = 268, mapHeight = 76;
     private Vector2 mapCenter;
@@ -91,9 +90,8 @@ public class Radar : MonoBehaviour {
         rX *= mapScale; // again scaling our blip
         rZ *= mapScale;
 
-		// Blips are drawn only inside this fixed screen rectangle, whatever mapWidth, mapHeight or
-		// radarLocation say.
-		if(mapCenter.x + rX > 740 && mapCenter.x + rX < 960 && mapCenter.y + rZ > 388 && mapCenter.y + rZ < 458) {
+		// Blips are drawn only inside the mapWidth by mapHeight box around mapCenter.
+		if(Mathf.Abs(rX) < mapWidth / 2 && Mathf.Abs(rZ) < mapHeight / 2) {
 			GUI.DrawTexture( new Rect( mapCenter.x + rX , mapCenter.y + rZ  , 12 , 12 ) , (Texture)aTexture );
 		}
         if(deltaX > -350 && deltaX < 330 && deltaZ >  -1100 && deltaZ < 1100) {

@@ -108,7 +108,7 @@ public class JobTests : Game
 		Wait(0.1f);
 		Send("ChangeAvatarColor", "orangeDark");
 		Assert.Equal("avatar_color_sam_orangeDark", Main.avatar_sam_mainMaterial.mainTexture.name);
-		Assert.Equal("bike_sam_orangeDark", Main.sam_disc.mainTexture.name);
+		Assert.Equal("disc_color_sam_orangeDark", Main.sam_disc.mainTexture.name);
 		Assert.Equal("bike_clu_orangeDark", Main.bike_clu_mainMaterial.mainTexture.name);
 		Assert.Equal("trail_orangeDark", Main.trailOpeningMaterial.mainTexture.name);
 		Send("UpgradeWhiteSuit", "true");
@@ -130,6 +130,9 @@ public class JobTests : Game
 		Assert.Equal(0.8f, Get<TronTrail>("TronTrail").height);
 		Wait(1.1f);
 		Near(347, Find("charHolder").transform.localEulerAngles.x);
+		Send("ChangeBike", "flynn");
+		Wait(0.04f);
+		Assert.Equal(1.8f, Get<TronTrail>("TronTrail").height);
 		Send("ChangeAvatar", "sam");
 		Send("ChangeBike", "flynn");
 		Wait(0.04f);
@@ -249,6 +252,10 @@ public class JobTests : Game
 		Assert.Equal(60, bike.maxMotorSpeed);
 		Wait(2.6f);
 		Assert.Equal(0, Get<RadialBlur>("CameraMain").blurStrength);
+		Press("space");
+		Send("KillUnity");
+		Wait(31);
+		Assert.Equal(0.1f, Time.timeScale);
 	}
 
 	[Fact]
@@ -341,6 +348,10 @@ public class JobTests : Game
 		Find("Bike").transform.eulerAngles = new Vector3(0, 180, 0);
 		Engine.Frame();
 		Assert.Equal(new[] { "blipChasing (850, 438, 12x12)", "blip (815, 423, 12x12)" }, Engine.Drawn.Select(d => d.Item2 + " " + d.Item1));
+		Get<Radar>("Radar").radarLocation = Radar.radarLocationValues.bottomLeft;
+		Get<Radar>("Radar").Start();
+		Engine.Frame();
+		Assert.Equal(new[] { "blipChasing (134, 577, 12x12)", "blip (99, 562, 12x12)" }, Engine.Drawn.Select(d => d.Item2 + " " + d.Item1));
 	}
 
 	[Fact]
@@ -355,7 +366,7 @@ public class JobTests : Game
 	{
 		Wait(0.5f);
 		Vector3 camera = Find("CameraMain").transform.rotation * Vector3.forward;
-		Vector3 billboard = Find("Billboard").transform.rotation * Vector3.back;
+		Vector3 billboard = Find("Billboard").transform.rotation * Vector3.forward;
 		Near(1, Vector3.Dot(camera, billboard), 0.0001f);
 	}
 

@@ -96,6 +96,11 @@ public class RuleTests : Game
 		Assert.Equal(1, Time.timeScale);
 		Assert.False(bike.isBoosting);
 		Assert.Equal(60, bike.maxMotorSpeed);
+		Press("space");
+		Click("ButtonHelp");
+		Press("space");
+		Assert.Equal(0.03f, Time.timeScale);
+		Click("ButtonHelpClose");
 		Send("UpgradeBoost", "false");
 		Press("space");
 		Assert.Equal(1, Time.timeScale);
