@@ -270,8 +270,7 @@ public class MainGame : MonoBehaviour
 		Application.ExternalCall("unityLoadComplete", "loaded");
 		GameObject[] objs = GameObject.FindGameObjectsWithTag("Orb");
 		totalOrbCount = objs.Length;
-		// The same value is assigned twice in one statement; the effect is a single assignment.
-		pointsDisplay.text = pointsDisplay.text = collectOrbCount + "/" + totalOrbCount;
+		pointsDisplay.text = collectOrbCount + "/" + totalOrbCount;
 		StartCoroutine(FadeIn(1));
 		ShowCam(activeCamNum);
 		AudioListener.volume = 1;
@@ -605,7 +604,7 @@ public class MainGame : MonoBehaviour
 			bike_flynn.gameObject.SetActiveRecursively(false);
 			lightJet.gameObject.SetActiveRecursively(false);
 			activeBike = bike_sam; 
-			pointsDisplay.text = pointsDisplay.text = collectOrbCount + "/" + totalOrbCount;
+			pointsDisplay.text = collectOrbCount + "/" + totalOrbCount;
 			break; 
 		case "clu":
 			bike_clu.gameObject.SetActiveRecursively(true); 
@@ -613,7 +612,7 @@ public class MainGame : MonoBehaviour
 			bike_flynn.gameObject.SetActiveRecursively(false);
 			lightJet.gameObject.SetActiveRecursively(false);
 			activeBike = bike_clu;
-			pointsDisplay.text = pointsDisplay.text = collectOrbCount + "/" + totalOrbCount;
+			pointsDisplay.text = collectOrbCount + "/" + totalOrbCount;
 			break;
 		case "flynn":
 			bike_clu.gameObject.SetActiveRecursively(false);
@@ -621,7 +620,7 @@ public class MainGame : MonoBehaviour
 			bike_flynn.gameObject.SetActiveRecursively(true);
 			lightJet.gameObject.SetActiveRecursively(false);
 			activeBike = bike_flynn;
-			pointsDisplay.text = pointsDisplay.text = collectOrbCount + "/" + totalOrbCount;
+			pointsDisplay.text = collectOrbCount + "/" + totalOrbCount;
 			break;
 		case "lightJet":
 			isOnLightJet = true; 
@@ -634,7 +633,7 @@ public class MainGame : MonoBehaviour
 			RuntimeServices.SetProperty(camMainFollowScript, "newDistance", 6);
 			RuntimeServices.SetProperty(camMainFollowScript, "heightDamping", 3.5f);
 			mainBikeHolder.rigidbody.useGravity = false;
-			pointsDisplay.text = pointsDisplay.text = collectOrbCount + "/" + totalOrbCount;
+			pointsDisplay.text = collectOrbCount + "/" + totalOrbCount;
 			break;
 		}
 		
