@@ -1127,9 +1127,7 @@ public class MainGame : MonoBehaviour
 	{	
 		for(int i = 0; i < camArr.length; i++)
 		{
-			bool tbool = false;
-			object temObj = camArr[i]; 
-			RuntimeServices.SetProperty(RuntimeServices.GetProperty(temObj, "camera"), "enabled", tbool);
+			RuntimeServices.SetProperty(RuntimeServices.GetProperty(camArr[i], "camera"), "enabled", false);
 		}
 	}
 	
@@ -1139,9 +1137,7 @@ public class MainGame : MonoBehaviour
 	public void ShowCam(System.Object indexNum)
 	{
 		HideAllCams(); 
-		object temObj = camArr[RuntimeServices.UnboxInt32(indexNum)]; 
-		bool tbool = true;
-		RuntimeServices.SetProperty(RuntimeServices.GetProperty(temObj, "camera"), "enabled", tbool);
+		RuntimeServices.SetProperty(RuntimeServices.GetProperty(camArr[RuntimeServices.UnboxInt32(indexNum)], "camera"), "enabled", true);
 	}
 	
 	/// <summary>
@@ -1295,8 +1291,7 @@ public class MainGame : MonoBehaviour
 	
 	public void CloseAirBrakes()
 	{
-		bool brakesOut = true;
-		if (brakesAreOpen == brakesOut) 
+		if (brakesAreOpen) 
 		{
 			brakesAreOpen = false; 
 			bike_sam.animation.Play("closeBrakes");
@@ -1311,9 +1306,8 @@ public class MainGame : MonoBehaviour
 	public IEnumerator SpeedBoost()
 	{
 		activeCam = (Camera)camArr[activeCamNum]; 
-		bool tbool = true; 
 		
-		if(hasBoosted != tbool)
+		if(!hasBoosted)
 		{
 			hasBoosted = true; 
 			
@@ -1353,8 +1347,6 @@ public class MainGame : MonoBehaviour
 	
 	public void Update ()
 	{	
-		bool tbool = true; 
-		
 		// The blur rises by 0.2 per frame up to 25 while boosting, then falls by 0.2 per frame
 		// down to 0. The rate depends on frame rate.
 		if(isBoostingUp)
@@ -1397,7 +1389,7 @@ public class MainGame : MonoBehaviour
 		{
 			UnPauseGame();
 			SetPositionX(orbMessageHolder, -1); 
-			if(confirmingJumpOutOfUnity == tbool)
+			if(confirmingJumpOutOfUnity)
 			{
 				StartCoroutine(JumpOutOfUnity());
 				SetPositionX(confirmMessageHolder, -1); 
@@ -1409,7 +1401,7 @@ public class MainGame : MonoBehaviour
 		{
 			UnPauseGame();
 			SetPositionX(orbMessageHolder, -1); 
-			if(confirmingJumpOutOfUnity == tbool)
+			if(confirmingJumpOutOfUnity)
 			{
 				StartCoroutine(JumpOutOfUnity());
 				SetPositionX(confirmMessageHolder, -1); 
@@ -1495,7 +1487,7 @@ public class MainGame : MonoBehaviour
 		
  		// Counts points up by 10 per frame and stops at targetPoints. Nothing in this class sets
  		// countingPoints to true.
- 		if(countingPoints == tbool)
+ 		if(countingPoints)
 		{
 			points = points + 10;
 			if (points > targetPoints)

@@ -37,8 +37,6 @@ public class OrbController : MonoBehaviour
 	
 	// Update is called once per frame
 	public void  Update (){
-		bool     onOff = true;
-		
 		if(bike)
 		{
 			var distanceToTarget = Vector3.Distance(bike.transform.position, transform.position);
@@ -61,7 +59,7 @@ public class OrbController : MonoBehaviour
 			}
 			else
 			{
-				if(orbHolder.gameObject.active == onOff) orbHolder.gameObject.SetActiveRecursively(false);
+				if(orbHolder.gameObject.active) orbHolder.gameObject.SetActiveRecursively(false);
 			}
 		}
 	}
