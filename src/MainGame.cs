@@ -956,8 +956,7 @@ public class MainGame : MonoBehaviour
 			// instead of replacing them.
 			foreach (XMLNode node1 in (IEnumerable)XmlValue(node["config"], 0, "dyk", 0, "value")) 
 			{
-				string OrbMessageText = (string)node1["_text"];
-				dykArr.push(OrbMessageText);
+				dykArr.push((string)node1["_text"]);
 			}
 			#endregion
 			
@@ -1004,31 +1003,26 @@ public class MainGame : MonoBehaviour
 		
 			if(isOnLightJet)
 			{
-				int f = defaultLightJetY;
 				Vector3 temp = bike.transform.position;
-				temp.y = f;
+				temp.y = defaultLightJetY;
 				bike.transform.position = temp;
 				((TronTrail)trail.GetComponent("TronTrail")).height = 0.8f;
-				float dif = 0.03f; 
 				Vector3 lPos = trail.transform.localPosition;
-				lPos.y = dif;
+				lPos.y = 0.03f;
 				trail.transform.localPosition = lPos;
-				dif = 1.7f * -1; 
 				lPos = trail.transform.localPosition;
-				lPos.z = dif;
+				lPos.z = -1.7f;
 				trail.transform.localPosition = lPos;
 			}
 			else
 			{
 				((TronTrail)trail.GetComponent("TronTrail")).height = 1.8f;
-				float dif = 0.4752712f * -1;
 				Vector3 lPos = trail.transform.localPosition;
-				lPos.y = dif;
+				lPos.y = -0.4752712f;
 				trail.transform.localPosition = lPos;
 				
-				dif = 1.129918f * -1;
 				lPos = trail.transform.localPosition;
-				lPos.z = dif;
+				lPos.z = -1.129918f;
 				trail.transform.localPosition = lPos;
 			}
 		}
@@ -1100,9 +1094,8 @@ public class MainGame : MonoBehaviour
 		
 		if(isOnLightJet)
 		{
-			int f = defaultLightJetY;
 			Vector3 temp = bike.transform.position;
-			temp.y = f;
+			temp.y = defaultLightJetY;
 			bike.transform.position = temp;
 		}
 		
