@@ -140,7 +140,7 @@ public class BikeController : MonoBehaviour {
                 tronTrail.gameObject.active = true;
                 
                 // Jet speed shows as three times flightSpeed, so 40 reads 120.
-                speedometerGUI.text = ((flightSpeed * 3)).ToString("f0");
+                speedometerGUI.text = (flightSpeed * 3).ToString("f0");
             }else {
 
                 // steering animations
@@ -262,7 +262,7 @@ public class BikeController : MonoBehaviour {
 
     public void AddForceOnMotor(float force) {
         // Forces within ±0.001 are treated as zero.
-        if(force > 0.001f * -1 && force < 0.001f) force = 0;
+        if(force > -0.001f && force < 0.001f) force = 0;
         motorSpeed += force / motorTorque;
     }
 

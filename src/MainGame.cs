@@ -137,7 +137,7 @@ public class MainGame : MonoBehaviour
 	/// index it.
 	/// </summary>
 	private UnityScript.Lang.Array camArr;
-	private object camMainLookAtTarget; 
+	private GameObject camMainLookAtTarget; 
 	private object camMainFollowScript;
 	private GameObject respawn_bridge;
 	private GameObject respawn_outlands;
@@ -1445,7 +1445,7 @@ public class MainGame : MonoBehaviour
 				activeCamNum = 0; 
 			if(activeCamNum == 0)
 			{
-				iTween.rotateTo((GameObject)camMainLookAtTarget, TweenArgs("y", 356));
+				iTween.rotateTo(camMainLookAtTarget, TweenArgs("y", 356));
 				if(isOnLightJet)
 					RuntimeServices.SetProperty(camMainFollowScript, "newDistance", 6);
 				else
@@ -1475,7 +1475,7 @@ public class MainGame : MonoBehaviour
 			else
 				RuntimeServices.SetProperty(camMainFollowScript, "newDistance", 4);
 			RuntimeServices.SetProperty(camMainFollowScript, "height", 0);
-			((GameObject)camMainLookAtTarget).transform.Rotate(Vector3.up * Time.deltaTime * 50);
+			camMainLookAtTarget.transform.Rotate(Vector3.up * Time.deltaTime * 50);
 		}
 		
  		// Counts points up by 10 per frame and stops at targetPoints. Nothing in this class sets

@@ -7,8 +7,8 @@ using UnityScript.Lang;
 [Serializable]
 public class PillarController : MonoBehaviour
 {
-	private object origPos;
-	private object origRot;
+	private Vector3 origPos;
+	private Quaternion origRot;
 	private  bool    hit = false;
 	private GameObject bike;
 
@@ -27,8 +27,8 @@ public class PillarController : MonoBehaviour
         yield return new WaitForSeconds(10);
         hit = false;
         // After 10 seconds the pillar returns to the pose recorded in Start.
-        transform.position = (Vector3) origPos;
-        transform.rotation = (Quaternion) origRot;
+        transform.position = origPos;
+        transform.rotation = origRot;
 		yield break;
 	}
 	

@@ -72,9 +72,9 @@ public class Radar : MonoBehaviour {
     /// Draws one 12x12 blip at the target's offset from centerObject, rotated so the centre
     /// object's heading points up on the radar.
     /// </summary>
-    public void drawBlip(object go , object aTexture) {
+    public void drawBlip(GameObject go , Texture aTexture) {
         Vector3 center =  centerObject.position; 
-        Vector3 enemyPos = ((GameObject)go).transform.position;
+        Vector3 enemyPos = go.transform.position;
         float dist = Vector3.Distance( center , enemyPos);
         float deltaX = center.x - enemyPos.x;
         float deltaZ = center.z - enemyPos.z;
@@ -92,7 +92,7 @@ public class Radar : MonoBehaviour {
 
 		// Blips are drawn only inside the mapWidth by mapHeight box around mapCenter.
 		if(Mathf.Abs(rX) < mapWidth / 2 && Mathf.Abs(rZ) < mapHeight / 2) {
-			GUI.DrawTexture( new Rect( mapCenter.x + rX , mapCenter.y + rZ  , 12 , 12 ) , (Texture)aTexture );
+			GUI.DrawTexture( new Rect( mapCenter.x + rX , mapCenter.y + rZ  , 12 , 12 ) , aTexture );
 		}
         if(deltaX > -350 && deltaX < 330 && deltaZ >  -1100 && deltaZ < 1100) {
         }
