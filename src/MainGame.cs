@@ -157,7 +157,9 @@ public class MainGame : MonoBehaviour
 	private GameObject activeRespawnPoint; 
 	private GameObject activeNextLocationPoint; 
 	/// <summary>
-	/// Filled in Main with an entry at each index SetRespawnPoint and SetNextLocationPoint read.
+	/// Filled in Main with an entry at each index SetRespawnPoint and SetNextLocationPoint read:
+	/// 0 grid, 1 bridge, 2 outlands, 3 safehouse, 4 game arena, 5 canyon back, 7 end of line club,
+	/// as mapped by ChangeLocation and SetNextLocationPoint.
 	/// </summary>
 	private UnityScript.Lang.Array respawnArr = new UnityScript.Lang.Array();  
 	private bool countingPoints = false; 
@@ -188,10 +190,6 @@ public class MainGame : MonoBehaviour
 	private string loc_didYouKnow = "DID YOU KNOW?"; 
 	private string loc_explore = "EXPLORE THE";
 	private string loc_sector = "SECTOR";
-	/// <summary>
-	/// Index into respawnArr: 0 grid, 1 bridge, 2 outlands, 3 safehouse, 4 game arena, 5 canyon
-	/// back, 7 end of line club, as mapped by ChangeLocation and SetNextLocationPoint.
-	/// </summary>
 	private string loc_orbs = "ORBS";
 	private string loc_cancel = "CANCEL";
 	private string loc_ok = "OK";
