@@ -1343,7 +1343,7 @@ public class MainGame : MonoBehaviour
 		if(isBoostingUp)
 		{
 			activeCam = (Camera)camArr[activeCamNum]; 
-			((RadialBlur)activeCam.GetComponent(typeof(RadialBlur))).blurStrength = ((RadialBlur)activeCam.GetComponent(typeof(RadialBlur))).blurStrength + 0.2f;
+			((RadialBlur)activeCam.GetComponent(typeof(RadialBlur))).blurStrength += 0.2f;
 		
 			if(((RadialBlur)activeCam.GetComponent(typeof(RadialBlur))).blurStrength > 25)
 				((RadialBlur)activeCam.GetComponent(typeof(RadialBlur))).blurStrength = 25;
@@ -1352,7 +1352,7 @@ public class MainGame : MonoBehaviour
 		if(isBoostingDown)
 		{
 			activeCam = (Camera)camArr[activeCamNum]; 
-			((RadialBlur)activeCam.GetComponent(typeof(RadialBlur))).blurStrength = ((RadialBlur)activeCam.GetComponent(typeof(RadialBlur))).blurStrength - 0.2f;
+			((RadialBlur)activeCam.GetComponent(typeof(RadialBlur))).blurStrength -= 0.2f;
 		
 			if(((RadialBlur)activeCam.GetComponent(typeof(RadialBlur))).blurStrength < 0)
 			{
