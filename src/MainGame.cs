@@ -158,8 +158,8 @@ public class MainGame : MonoBehaviour
 	private GameObject activeNextLocationPoint; 
 	/// <summary>
 	/// Filled in Main with an entry at each index SetRespawnPoint and SetNextLocationPoint read:
-	/// 0 grid, 1 bridge, 2 outlands, 3 safehouse, 4 game arena, 5 canyon back, 7 end of line club,
-	/// as mapped by ChangeLocation and SetNextLocationPoint.
+	/// 0 grid, 1 bridge, 2 outlands, 3 safehouse, 4 game arena, 5 canyon back, 6 bridge again,
+	/// 7 end of line club, as mapped by ChangeLocation and SetNextLocationPoint.
 	/// </summary>
 	private UnityScript.Lang.Array respawnArr = new UnityScript.Lang.Array();  
 	private bool countingPoints = false; 
